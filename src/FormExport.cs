@@ -331,7 +331,7 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
             int emmRows = myDGV.Columns.Count;
             int dateRows = myDGV.Rows.Count;
 
-            Excel.Application excelApp = (Excel.Application)Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            Excel.Application excelApp = new Excel.Application();
 
             if (excelApp == null)
             {
