@@ -1,0 +1,70 @@
+using data_export_tool;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace tests
+{
+    static class test_util
+    {
+        /// <summary>
+        /// 十六进制字符串转字节，右侧补零到 pad_to 字节
+        /// </summary>
+        public static byte[] bytes(string hex, int pad_to = 0)
+        {
+            byte[] data = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+            Array.Resize(ref data, Math.Max(pad_to, data.Length));
+            return data;
+        }
+
+        /// <summary>
+        /// 手工组一个应答帧："CMD"、CRC 高低字节、类型、长度高低字节、数据
+        /// </summary>
+        public static byte[] frame(dev_cmd_type type, byte[] body)
+        {
+            List<byte> packet = new List<byte> { (byte)type, (byte)(body.Length >> 8), (byte)body.Length };
+            packet.AddRange(body);
+            ushort crc = cdc_helper.get_crc16(packet.ToArray(), packet.Count);
+            packet.InsertRange(0, new byte[] { (byte)'C', (byte)'M', (byte)'D', (byte)(crc >> 8), (byte)crc });
+            return packet.ToArray();
+        }
+
+        public static T find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// 窗口显示了此文本的提示
+        /// </summary>
+        public static bool has_tip(Form form, string text)
+        {
+            return form.OwnedForms.Any(f => f.Text == text);
+        }
+
+        /// <summary>
+        /// 像用户一样回答 Mono 的保存对话框：输入路径并按保存；path 为 null 时按取消。用完释放。
+        /// </summary>
+        public static Timer answer_save_dialog(string path)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                if (dialog == null)
+                {
+                    return;
+                }
+                timer.Stop();
+                if (path != null)
+                {
+                    dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                }
+                dialog.Controls.OfType<Button>().First(b => b.Text == (path == null ? "Cancel" : "Save")).PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+    }
+}
