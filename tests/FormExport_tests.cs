@@ -15,10 +15,6 @@ namespace tests
 {
     public class FormExport_tests
     {
-        const string DEV_STATE_42 = "190C0E0A1E0000000E10010001190101010000006400000032000000000000000100000000000E745504";
-
-        const string SEN_STATE_2 = "0201010000003204000002020000000A020000";
-
         readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 
         /// <summary>

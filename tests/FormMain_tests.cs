@@ -22,7 +22,7 @@ namespace tests
             bad_crc[3] ^= 0xFF;
             byte[] vbat = bytes("00FF434D").Concat(frame(dev_cmd_type.OTA_CMD_GET_VBATT, bytes("0E74"))).ToArray();
             // 两个通道，通道 2 掉线
-            byte[] sen_state = frame(dev_cmd_type.SEN_CMD_GET_SEN_STATE, bytes("0201010000003204000002020000000A020001"));
+            byte[] sen_state = frame(dev_cmd_type.SEN_CMD_GET_SEN_STATE, bytes(SEN_STATE_2.Remove(36) + "01"));
 
             main.cdc_receive(boot_ver, 6);
             Assert.Equal(0, table.Rows.Count);
