@@ -11,7 +11,7 @@ ln -sf /usr/share/fonts/truetype/wqy/wqy-zenhei.ttc "C:\\Windows\\Fonts\\simsun.
 # Xvfb 自选一个能监听的显示号，就绪后写入 display.txt；-ac 不做访问控制，免去认证文件
 rm -f display.txt
 Xvfb -displayfd 3 -ac -screen 0 1280x800x24 3>display.txt 2>xvfb.log & xvfb=$!
-trap "kill $xvfb" EXIT
+trap "kill $xvfb 2>/dev/null || true" EXIT
 until [ -s display.txt ]; do kill -0 $xvfb 2>/dev/null || { cat xvfb.log; exit 1; }; sleep 0.1; done
 DISPLAY=:$(cat display.txt) mono "$runner" tests.dll -parallel none | tee test.log
 grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+' test.log | awk -F'[:,] ' '{ print $2 - $4 - $6 " passed, " $4 + $6 " failed" }'
