@@ -18,8 +18,9 @@ namespace tests
         /// </summary>
         public static byte[] bytes(string hex, int pad_to = 0)
         {
-            byte[] data = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
-            Array.Resize(ref data, Math.Max(pad_to, data.Length));
+            byte[] data;
+            cdc_helper.convert_to_hex(hex, out data);
+            Array.Resize(ref data, Math.Max(pad_to, data == null ? 0 : data.Length));
             return data;
         }
 
