@@ -163,7 +163,7 @@ namespace data_export_tool
                 }
                 rx_buffer.RemoveRange(0, head);
 
-                if (rx_buffer.Count < 8 || rx_buffer[0] != 'C')
+                if (rx_buffer.Count < 8)
                 {
                     return;
                 }

@@ -142,7 +142,7 @@ int main(int argc, char **argv)
                 head++;
             memmove(buf, buf + head, len - head);
             len -= head;
-            if (len < 8 || buf[0] != 'C')
+            if (len < 8)
                 break;
             int n = buf[6] * 256 + buf[7];
             if (len < n + 8)
