@@ -1394,7 +1394,7 @@ namespace data_export_tool
                         offset += 1;
                     }
 
-                    int last_index = count * offset + ((!enable_220V && enable_50) ? 1 : 0);
+                    int last_index = count * offset;
                     if (last_index >= packet_len)
                     {
                         break;
@@ -1414,23 +1414,23 @@ namespace data_export_tool
 
                         if (!enable_220V)
                         {
-                            if (sen_state[i * offset + offset] > 0)
+                            if (sen_state[i * offset + offset - ((enable_50 == true) ? 1 : 0)] > 0)
                             {
                                 sen_state_string += "气体浓度：------" + Environment.NewLine;
                             }
                             else
                             {
-                                if (sen_state[4] > 3 || sen_state[4] == 0)
+                                if (sen_state[i * offset + 4] > 3 || sen_state[i * offset + 4] == 0)
                                 {
                                     sen_state_string += "气体浓度：" + (sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6]).ToString() + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    sen_state_string += "气体浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "气体浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
-                            if (sen_state[i * offset + offset] > 0)
+                            if (sen_state[i * offset + offset - ((enable_50 == true) ? 1 : 0)] > 0)
                             {
                                 adc_raw[i] = 100000;
                                 sen_state_string += "采样值：------" + Environment.NewLine;
@@ -1445,7 +1445,7 @@ namespace data_export_tool
                                 adc_raw[i] = length;
                                 sen_state_string += "采样值：" + length.ToString() + Environment.NewLine;
                             }
-                            sen_state_string += "掉线：" + ((sen_state[i * offset + offset + ((enable_50 == true) ? 1 : 0)] > 0) ? "是" : "否") + Environment.NewLine;
+                            sen_state_string += "掉线：" + ((sen_state[i * offset + offset - ((enable_50 == true) ? 1 : 0)] > 0) ? "是" : "否") + Environment.NewLine;
                             if (enable_50)
                             {
                                 byte point = sen_state[i * offset + offset];
@@ -1461,13 +1461,13 @@ namespace data_export_tool
                             }
                             else
                             {
-                                if (sen_state[4] > 3 || sen_state[4] == 0)
+                                if (sen_state[i * offset + 4] > 3 || sen_state[i * offset + 4] == 0)
                                 {
                                     sen_state_string += "最终显示浓度：" + (sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6]).ToString() + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    sen_state_string += "最终显示浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "最终显示浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1477,13 +1477,13 @@ namespace data_export_tool
                             }
                             else
                             {
-                                if (sen_state[4] > 3 || sen_state[4] == 0)
+                                if (sen_state[i * offset + 4] > 3 || sen_state[i * offset + 4] == 0)
                                 {
                                     sen_state_string += "补偿后浓度：" + (sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8]).ToString() + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    sen_state_string += "补偿后浓度：" + (((double)(sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8])) / dec[sen_state[4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "补偿后浓度：" + (((double)(sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1493,13 +1493,13 @@ namespace data_export_tool
                             }
                             else
                             {
-                                if (sen_state[4] > 3 || sen_state[4] == 0)
+                                if (sen_state[i * offset + 4] > 3 || sen_state[i * offset + 4] == 0)
                                 {
                                     sen_state_string += "补偿前浓度：" + (sen_state[i * offset + 9] * 256 + sen_state[i * offset + 10]).ToString() + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    sen_state_string += "补偿前浓度：" + (((double)(sen_state[i * offset + 9] * 256 + sen_state[i * offset + 10])) / dec[sen_state[4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "补偿前浓度：" + (((double)(sen_state[i * offset + 9] * 256 + sen_state[i * offset + 10])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 

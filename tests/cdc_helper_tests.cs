@@ -79,6 +79,8 @@ namespace tests
         [InlineData(dev_cmd_type.DEV_CMD_GET_DEV_STATE, "190C0E0A1E00", 135, dev_cmd_type.DEV_CMD_GET_DEV_STATE, "dev_state", "采样泵状态：停止")]
         // 传感器状态与报警设置
         [InlineData(dev_cmd_type.SEN_CMD_GET_SEN_STATE, SEN_STATE_2, 0, dev_cmd_type.DEV_CMD_GET_SEN_STATE, "sen_state", "气体类型：硫化氢")]
+        // 每通道带标定点温度（75 即 25℃）的两通道应答，通道 2 小数位为 1
+        [InlineData(dev_cmd_type.SEN_CMD_GET_SEN_STATE, "020101000000320400004B02020001000A0200004B", 0, dev_cmd_type.DEV_CMD_GET_SEN_STATE, "sen_state", "气体浓度：1")]
         [InlineData(dev_cmd_type.ALM_CMD_GET_ALM_SET, "010101", 33, dev_cmd_type.DEV_CMD_GET_ALARM_STATE, "alarm_state", "低报：是")]
         // 历史记录、测量
         [InlineData(dev_cmd_type.HIS_CMD_GET_ITEM_CNT, "000A000500030014", 0, dev_cmd_type.HIS_CMD_GET_ITEM_CNT, "his_cnt", "10,5,3,20")]
