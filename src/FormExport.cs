@@ -146,18 +146,27 @@ namespace data_export_tool
             // 创建PDF文件，A3横向，四周边距50
             Document doc = new Document(PageSize.A3.Rotate(), 50, 50, 50, 50);
 
-            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(saveFileDialog.FileName, FileMode.Create));
+            PdfWriter writer;
+            try
+            {
+                writer = PdfWriter.GetInstance(doc, new FileStream(saveFileDialog.FileName, FileMode.Create));
+            }
+            catch (IOException)
+            {
+                File.Delete(quxian_file);
+                return 1;
+            }
             writer.PageEvent = new CreatHeaderAndFoot();      // 添加页眉页脚
 
             doc.Open();
             iTextSharp.text.Image imgPDF = iTextSharp.text.Image.GetInstance(quxian_file);
             // The position is in points from the lower-left corner; 120 leaves room above the
-            // footer. ScaleToFit keeps the aspect ratio, so the image fits within 1200 by 600
-            // points on the landscape A3 page of about 1191 by 842.
+            // footer. ScaleToFit keeps the aspect ratio, so the image fits within the page width
+            // by 600 points on the landscape A3 page of about 1191 by 842.
             imgPDF.SetAbsolutePosition(0, 120);
 
             // 按固定尺寸缩放图片
-            imgPDF.ScaleToFit(1200, 600);
+            imgPDF.ScaleToFit(doc.PageSize.Width, 600);
             doc.Add(imgPDF);
             doc.Close();
             writer.Close();
@@ -199,7 +208,15 @@ namespace data_export_tool
             // 创建PDF文件，方向竖向
             Document doc = new Document();
             // Closing the document also closes this file stream, since the writer owns it.
-            var writer = PdfWriter.GetInstance(doc, new FileStream(saveFileDialog.FileName, FileMode.Create));
+            PdfWriter writer;
+            try
+            {
+                writer = PdfWriter.GetInstance(doc, new FileStream(saveFileDialog.FileName, FileMode.Create));
+            }
+            catch (IOException)
+            {
+                return 1;
+            }
 
             writer.PageEvent = new CreatHeaderAndFoot();      // 添加页眉页脚
             doc.Open();

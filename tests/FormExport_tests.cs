@@ -87,6 +87,14 @@ namespace tests
                 Assert.Equal(2, reader.NumberOfPages);
                 Assert.True(reader.GetPageSizeWithRotation(1).Height > reader.GetPageSizeWithRotation(1).Width);
             }
+            // 文件被别的程序占用：报告失败，处理中窗口关闭
+            using (FormMain main = new FormMain())
+            using (new FileStream(Path.Combine(dir, "3.pdf"), FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                FormExport form = export(main, rows(dev_cmd_type.DEV_CMD_GET_DEV_STATE, DEV_STATE_42, 1), "uiSymbolButton_pdf", Path.Combine(dir, "3.pdf"));
+                Assert.True(has_tip(form, "保存文件失败！"));
+                Assert.False(has_tip(form, "处理中"));
+            }
         }
 
         [Fact]
@@ -113,6 +121,14 @@ namespace tests
                 PdfReader reader = new PdfReader(path);
                 Assert.Equal(1, reader.NumberOfPages);
                 Assert.True(reader.GetPageSizeWithRotation(1).Width > reader.GetPageSizeWithRotation(1).Height);
+                Assert.False(File.Exists(Path.Combine(FormMain.data_dir_path, form.file_name + ".jpg")));
+            }
+            // 文件被别的程序占用：报告失败，不留临时图片
+            using (FormMain main = new FormMain())
+            using (new FileStream(Path.Combine(dir, "d.pdf"), FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                FormExport form = export(main, rows(dev_cmd_type.SEN_CMD_GET_SEN_STATE, SEN_STATE_2, 2), "uiSymbolButton_pdf", Path.Combine(dir, "d.pdf"));
+                Assert.True(has_tip(form, "保存文件失败！"));
                 Assert.False(File.Exists(Path.Combine(FormMain.data_dir_path, form.file_name + ".jpg")));
             }
         }

@@ -50,24 +50,33 @@ namespace tests
         }
 
         /// <summary>
-        /// 像用户一样回答 Mono 的保存对话框：输入路径并按保存；path 为 null 时按取消。用完释放。
+        /// 像用户一样回答 Mono 的保存对话框：输入路径并按保存，文件已存在时确认覆盖；path 为 null 时按取消。用完释放。
         /// </summary>
         public static Timer answer_save_dialog(string path)
         {
             Timer timer = new Timer { Interval = 200 };
+            string wait_for = "DialogForm";
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == wait_for);
                 if (dialog == null)
                 {
                     return;
                 }
-                timer.Stop();
+                if (wait_for == "MessageBoxForm")
+                {
+                    timer.Stop();
+                    dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                    return;
+                }
+                wait_for = "MessageBoxForm";
                 if (path != null)
                 {
                     dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 }
-                dialog.Controls.OfType<Button>().First(b => b.Text == (path == null ? "Cancel" : "Save")).PerformClick();
+                // 在对话框自己的消息循环中按下，覆盖确认框出现时本计时器仍能触发
+                Button button = dialog.Controls.OfType<Button>().First(b => b.Text == (path == null ? "Cancel" : "Save"));
+                dialog.BeginInvoke((Action)button.PerformClick);
             };
             timer.Start();
             return timer;
