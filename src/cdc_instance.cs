@@ -38,13 +38,13 @@ namespace data_export_tool
         private string s_sen_state;
         private string s_alarm_state;
         private byte[] s_dev_cfg;
-        private byte[] s_sens_cfg;
+        private byte[] s_sen_cfg;
         /// <summary>
         /// Only a new array assigned through his_cnt calls handler; writing into one of its
         /// elements does not.
         /// </summary>
         private uint[] s_his_cnt;
-        private byte[] s_hist_item;
+        private byte[] s_his_item;
 
         private string[] s_file_list;
         private string[] s_file_info;
@@ -60,15 +60,14 @@ namespace data_export_tool
         private byte[] s_mea_data;
         private uint s_mea_cnt;
         private ushort s_ch_num;
-        private byte[] s_sens_interface;
+        private byte[] s_sen_interface;
         private byte s_dev_type;
 
         public string boot_ver
         {
             get
             {
-                string temp = this.s_boot_ver;
-                return temp;
+                return this.s_boot_ver;
             }
             // The handler runs on the thread that calls the setter. A Windows Forms listener that
             // touches controls from another thread has to marshal the call itself.
@@ -85,8 +84,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_ota_info;
-                return temp;
+                return this.s_ota_info;
             }
             set
             {
@@ -99,8 +97,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_app_info;
-                return temp;
+                return this.s_app_info;
             }
             set
             {
@@ -113,8 +110,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_font_info;
-                return temp;
+                return this.s_font_info;
             }
             set
             {
@@ -127,8 +123,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_res_info;
-                return temp;
+                return this.s_res_info;
             }
             set
             {
@@ -144,8 +139,7 @@ namespace data_export_tool
         {
             get
             {
-                bool temp = this.s_verify;
-                return temp;
+                return this.s_verify;
             }
             set
             {
@@ -158,8 +152,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_vbat;
-                return temp;
+                return this.s_vbat;
             }
             set
             {
@@ -176,8 +169,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_encrypt_key;
-                return temp;
+                return this.s_encrypt_key;
             }
             set
             {
@@ -194,8 +186,7 @@ namespace data_export_tool
         {
             get
             {
-                bool temp = this.s_ota_result;
-                return temp;
+                return this.s_ota_result;
             }
             set
             {
@@ -208,8 +199,7 @@ namespace data_export_tool
         {
             get
             {
-                bool temp = this.s_op_result;
-                return temp;
+                return this.s_op_result;
             }
             set
             {
@@ -226,8 +216,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_dev_info;
-                return temp;
+                return this.s_dev_info;
             }
             set
             {
@@ -240,8 +229,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_dev_state;
-                return temp;
+                return this.s_dev_state;
             }
             set
             {
@@ -254,8 +242,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_sen_state;
-                return temp;
+                return this.s_sen_state;
             }
             set
             {
@@ -268,8 +255,7 @@ namespace data_export_tool
         {
             get
             {
-                string temp = this.s_alarm_state;
-                return temp;
+                return this.s_alarm_state;
             }
             set
             {
@@ -286,8 +272,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_dev_cfg;
-                return temp;
+                return this.s_dev_cfg;
             }
             set
             {
@@ -296,19 +281,15 @@ namespace data_export_tool
             }
         }
 
-        /// <summary>
-        /// The property is named sen_cfg but stores into s_sens_cfg.
-        /// </summary>
         public byte[] sen_cfg
         {
             get
             {
-                byte[] temp = this.s_sens_cfg;
-                return temp;
+                return this.s_sen_cfg;
             }
             set
             {
-                this.s_sens_cfg = value;
+                this.s_sen_cfg = value;
                 if (this.handler != null) this.handler(dev_cmd_type.SEN_CMD_GET_CFG_ALL);
             }
         }
@@ -317,8 +298,7 @@ namespace data_export_tool
         {
             get
             {
-                uint[] temp = this.s_his_cnt;
-                return temp;
+                return this.s_his_cnt;
             }
             set
             {
@@ -336,12 +316,11 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_hist_item;
-                return temp;
+                return this.s_his_item;
             }
             set
             {
-                this.s_hist_item = value;
+                this.s_his_item = value;
                 // The null check happens once, before the four calls. Clearing handler from inside
                 // the first callback makes the later calls fail.
                 if (this.handler != null)
@@ -358,8 +337,7 @@ namespace data_export_tool
         {
             get
             {
-                string[] temp = this.s_file_list;
-                return temp;
+                return this.s_file_list;
             }
             set
             {
@@ -372,8 +350,7 @@ namespace data_export_tool
         {
             get
             {
-                string[] temp = this.s_file_info;
-                return temp;
+                return this.s_file_info;
             }
             set
             {
@@ -389,8 +366,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_file_data;
-                return temp;
+                return this.s_file_data;
             }
             set
             {
@@ -403,8 +379,7 @@ namespace data_export_tool
         {
             get
             {
-                uint[] temp = this.s_disk_info;
-                return temp;
+                return this.s_disk_info;
             }
             set
             {
@@ -417,8 +392,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_snap_raw;
-                return temp;
+                return this.s_snap_raw;
             }
             set
             {
@@ -431,8 +405,7 @@ namespace data_export_tool
         {
             get
             {
-                uint[] temp = this.s_mem_data;
-                return temp;
+                return this.s_mem_data;
             }
             set
             {
@@ -449,8 +422,7 @@ namespace data_export_tool
         {
             get
             {
-                int[] temp = this.s_adc_raw;
-                return temp;
+                return this.s_adc_raw;
             }
             set
             {
@@ -462,8 +434,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_mea_param;
-                return temp;
+                return this.s_mea_param;
             }
             set
             {
@@ -476,8 +447,7 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_mea_data;
-                return temp;
+                return this.s_mea_data;
             }
             set
             {
@@ -493,8 +463,7 @@ namespace data_export_tool
         {
             get
             {
-                uint temp = this.s_mea_cnt;
-                return temp;
+                return this.s_mea_cnt;
             }
             set
             {
@@ -507,12 +476,11 @@ namespace data_export_tool
         {
             get
             {
-                byte[] temp = this.s_sens_interface;
-                return temp;
+                return this.s_sen_interface;
             }
             set
             {
-                this.s_sens_interface = value;
+                this.s_sen_interface = value;
                 if(this.handler != null) this.handler(dev_cmd_type.SEN_CMD_GET_INTERFACE);
             }
         }
@@ -524,8 +492,7 @@ namespace data_export_tool
         {
             get
             {
-                ushort temp = this.s_ch_num;
-                return temp;
+                return this.s_ch_num;
             }
             set
             {
@@ -542,8 +509,7 @@ namespace data_export_tool
         {
             get
             {
-                byte temp = this.s_dev_type;
-                return temp;
+                return this.s_dev_type;
             }
             set
             {
