@@ -197,21 +197,21 @@ namespace data_export_tool
                     break;
             }
 
-            byte[] temp = mess_body.ToArray();
+            byte[] body = mess_body.ToArray();
 
             List<byte> mess = new List<byte>();
             mess.Add((byte)type);
-            mess.Add((byte)((temp.Length % 0x10000) / 0x100));
-            mess.Add((byte)(temp.Length % 0x100));
-            if (temp != null && temp.Length > 0)
+            mess.Add((byte)((body.Length % 0x10000) / 0x100));
+            mess.Add((byte)(body.Length % 0x100));
+            if (body != null && body.Length > 0)
             {
-                mess.AddRange(temp);
+                mess.AddRange(body);
             }
 
-            byte[] packet5 = mess.ToArray();
+            byte[] crc_data = mess.ToArray();
 
             /// CRC校验
-            ushort crc = get_crc16(packet5, packet5.Length);
+            ushort crc = get_crc16(crc_data, crc_data.Length);
           
             mess = new List<byte>();
             mess.Add((byte)'C');
@@ -219,10 +219,9 @@ namespace data_export_tool
             mess.Add((byte)'D');
             mess.Add((byte)(crc / 0x100));
             mess.Add((byte)(crc % 0x100));
-            mess.AddRange(packet5);
-            byte[] packet = mess.ToArray();
+            mess.AddRange(crc_data);
 
-            return packet;
+            return mess.ToArray();
         }
 
         public static uint get_uint32_from_byte(byte[] dat, int idx)
@@ -260,7 +259,7 @@ namespace data_export_tool
                 return 0;
             }
             double[] e = { 1, 10, 100, 1000, 10000 };
-            return (double)(disp_raw) / e[dec];
+            return disp_raw / e[dec];
         }
 
         public static DateTime GetTime(long TimeStamp)   
@@ -268,9 +267,7 @@ namespace data_export_tool
             TimeStamp += 8*3600;
            
             DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            DateTime dateTime = dtStart.AddTicks(TimeStamp * 10000000);
-
-            return dateTime;
+            return dtStart.AddTicks(TimeStamp * 10000000);
         } 
 
         /// <summary>
@@ -284,13 +281,12 @@ namespace data_export_tool
                 return false;
             }
 
-            byte[] uc_addr_new = new byte[hex_str.Length / 2];
+            ret = new byte[hex_str.Length / 2];
             for (int i = 0; i < hex_str.Length; i += 2)
             {
-                uc_addr_new[i / 2] = Convert.ToByte(hex_str.Substring(i, 2), 16);
+                ret[i / 2] = Convert.ToByte(hex_str.Substring(i, 2), 16);
             }
 
-            ret = uc_addr_new;
             return true;
         }
 
@@ -971,15 +967,15 @@ namespace data_export_tool
                 return;
             }
 
-            byte[] temp = new byte[packet_len + 3];
-            Array.Copy(mess, 5, temp, 0, packet_len + 3);
-            if (get_crc16(temp, packet_len + 3) != rx_crc)
+            byte[] crc_data = new byte[packet_len + 3];
+            Array.Copy(mess, 5, crc_data, 0, packet_len + 3);
+            if (get_crc16(crc_data, packet_len + 3) != rx_crc)
             {
                 return;
             }
 
-            byte[] n = new byte[packet_len];
-            Array.Copy(mess, 8, n, 0, packet_len);
+            byte[] body = new byte[packet_len];
+            Array.Copy(mess, 8, body, 0, packet_len);
 
             dev_cmd_type type = (dev_cmd_type)mess[5];
             switch (type)
@@ -1005,16 +1001,16 @@ namespace data_export_tool
                     }
 
                     ushort ota_key = (ushort)((mess[8]) * 0x100 + (mess[9]));
-                    uint ota_length = get_uint32_from_byte(mess, 12);
-                    uint ota_version = get_uint32_from_byte(mess, 16);
+                    uint ota_version = get_uint32_from_byte(mess, 12);
+                    uint ota_length = get_uint32_from_byte(mess, 16);
                     uint ota_hw_version = get_uint32_from_byte(mess, 20);
                     uint ota_sw_version = get_uint32_from_byte(mess, 24);
                     ushort ota_info_crc = (ushort)((mess[28]) * 0x100 + (mess[29]));
 
-                    byte tmpLen1 = mess[10];
-                    byte tmpLen2 = mess[11];
-                    if (ota_key == 0xFFFF || ota_length == 0xFFFFFFFF ||
-                        ota_version > 1966080 || tmpLen1 > 128 || tmpLen2 > 104)
+                    byte info_len = mess[10];
+                    byte file_name_len = mess[11];
+                    if (ota_key == 0xFFFF || ota_version == 0xFFFFFFFF ||
+                        ota_length > 1966080 || info_len > 128 || file_name_len > 104)
                     {
                         if (type == dev_cmd_type.OTA_CMD_GET_OTA_INFO)
                         {
@@ -1040,9 +1036,9 @@ namespace data_export_tool
                         break;
                     }
 
-                    byte[] tmpBuf = new byte[18];
-                    Array.Copy(mess, 10, tmpBuf, 0, 18);
-                    if (ota_key != get_crc16(tmpBuf, 18))
+                    byte[] key_buf = new byte[18];
+                    Array.Copy(mess, 10, key_buf, 0, 18);
+                    if (ota_key != get_crc16(key_buf, 18))
                     {
                         if (type == dev_cmd_type.OTA_CMD_GET_OTA_INFO)
                         {
@@ -1055,8 +1051,8 @@ namespace data_export_tool
                         break;
                     }
 
-                    byte[] file_name_buf = new byte[tmpLen2];
-                    Array.Copy(mess, 30, file_name_buf, 0, tmpLen2);
+                    byte[] file_name_buf = new byte[file_name_len];
+                    Array.Copy(mess, 30, file_name_buf, 0, file_name_len);
                     string file_name = Encoding.ASCII.GetString(file_name_buf);
 
                     string hw_ver = (ota_sw_version / 0x1000000).ToString() + "." +
@@ -1067,9 +1063,9 @@ namespace data_export_tool
                         ((ota_hw_version % 0x1000000) / 0x10000).ToString() + "." +
                         (ota_hw_version % 0x10000).ToString();
 
-                    string file_size = ota_version.ToString();
+                    string file_size = ota_length.ToString();
                     string crc = ota_info_crc.ToString("X04");
-                    string version = ota_length.ToString("X08");
+                    string version = ota_version.ToString("X08");
 
                     string string_buf = "文件名称：" + file_name + Environment.NewLine +
                         "硬件版本：" + hw_ver + Environment.NewLine +
@@ -1114,14 +1110,14 @@ namespace data_export_tool
                     byte[] file_name_temp = new byte[32];
                     Array.Copy(mess, 8, file_name_temp, 0, 32);
                     uint timestamp = get_uint32_from_byte(mess, 40);
-                    uint file_size_1 = get_uint32_from_byte(mess, 44);
+                    uint bin_size = get_uint32_from_byte(mess, 44);
                     byte file_type = mess[48];
                     byte file_opt = mess[49];
                     ushort file_crc = (ushort)((mess[50]) * 0x100 + (mess[51]));
                     uint file_key = get_uint32_from_byte(mess, 52);
                     ushort sha_key = (ushort)((mess[56]) * 0x100 + (mess[57]));
 
-                    if (timestamp == 0xFFFFFFFF || file_size_1 > 6 * 1024 * 1024 || file_type > 1 || file_opt > 1)
+                    if (timestamp == 0xFFFFFFFF || bin_size > 6 * 1024 * 1024 || file_type > 1 || file_opt > 1)
                     {
                         if (type == dev_cmd_type.OTA_CMD_GET_FONT_INFO)
                         {
@@ -1154,7 +1150,7 @@ namespace data_export_tool
 
                     DateTime date_time = GetTime(timestamp);
                     string file_date = date_time.ToString("U");
-                    string file_size_string = file_size_1.ToString();
+                    string file_size_string = bin_size.ToString();
                     string bin_type = (file_type == 0) ? "字库文件" : "资源文件";
                     string opt_type = file_opt.ToString();
                     string crc_key = file_crc.ToString("X04");
@@ -1182,7 +1178,7 @@ namespace data_export_tool
                         break;
                     }
 
-                    double vbat = (double)(mess[8] * 256 + mess[9]);
+                    double vbat = mess[8] * 256 + mess[9];
                     instance.vbat = (vbat / 1000.0).ToString("F2");
                     break;
                 case dev_cmd_type.DEV_CMD_GET_SNAP:
@@ -1241,14 +1237,14 @@ namespace data_export_tool
                         dev_state_string += "发送：" + get_uint32_from_byte(dev_state, 24).ToString() + Environment.NewLine;
                         dev_state_string += "接收：" + get_uint32_from_byte(dev_state, 28).ToString() + Environment.NewLine;
 
-                        byte[] tmp_buf_1 = new byte[32];
-                        byte[] tmp_buf_2 = new byte[32];
+                        byte[] bt_name_buf = new byte[32];
+                        byte[] bt_mac_buf = new byte[32];
 
-                        Array.Copy(dev_state, 32, tmp_buf_1, 0, tmp_buf_1.Length);
-                        Array.Copy(dev_state, 64, tmp_buf_2, 0, 32);
+                        Array.Copy(dev_state, 32, bt_name_buf, 0, bt_name_buf.Length);
+                        Array.Copy(dev_state, 64, bt_mac_buf, 0, 32);
 
-                        string bt_name = Encoding.ASCII.GetString(tmp_buf_1);
-                        string bt_mac_addr = Encoding.ASCII.GetString(tmp_buf_2);
+                        string bt_name = Encoding.ASCII.GetString(bt_name_buf);
+                        string bt_mac_addr = Encoding.ASCII.GetString(bt_mac_buf);
                         bt_name = bt_name.Replace("\0", "").Trim();
                         bt_mac_addr = bt_mac_addr.Replace("\0", "").Trim();
 
@@ -1360,7 +1356,7 @@ namespace data_export_tool
                     bool enable_50 = false;
 
                     int offset = 0;
-                    int length = 0;
+                    int adc_val = 0;
 
                     int[] adc_raw = new int[count];
 
@@ -1426,7 +1422,7 @@ namespace data_export_tool
                                 }
                                 else
                                 {
-                                    sen_state_string += "气体浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "气体浓度：" + ((sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6]) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1437,20 +1433,20 @@ namespace data_export_tool
                             }
                             else
                             {
-                                length = sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8];
-                                if (length > 63535 && length < 65536)
+                                adc_val = sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8];
+                                if (adc_val > 63535 && adc_val < 65536)
                                 {
-                                    length -= 65536;
+                                    adc_val -= 65536;
                                 }
-                                adc_raw[i] = length;
-                                sen_state_string += "采样值：" + length.ToString() + Environment.NewLine;
+                                adc_raw[i] = adc_val;
+                                sen_state_string += "采样值：" + adc_val.ToString() + Environment.NewLine;
                             }
                             sen_state_string += "掉线：" + ((sen_state[i * offset + offset - ((enable_50 == true) ? 1 : 0)] > 0) ? "是" : "否") + Environment.NewLine;
                             if (enable_50)
                             {
                                 byte point = sen_state[i * offset + offset];
-                                int offset1 = (int)point - 50;
-                                sen_state_string += "标定点温度：" + offset1 + " ℃" + Environment.NewLine;
+                                int point_temp = point - 50;
+                                sen_state_string += "标定点温度：" + point_temp + " ℃" + Environment.NewLine;
                             }
                         }
                         else
@@ -1467,7 +1463,7 @@ namespace data_export_tool
                                 }
                                 else
                                 {
-                                    sen_state_string += "最终显示浓度：" + (((double)(sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "最终显示浓度：" + ((sen_state[i * offset + 5] * 256 + sen_state[i * offset + 6]) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1483,7 +1479,7 @@ namespace data_export_tool
                                 }
                                 else
                                 {
-                                    sen_state_string += "补偿后浓度：" + (((double)(sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "补偿后浓度：" + ((sen_state[i * offset + 7] * 256 + sen_state[i * offset + 8]) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1499,7 +1495,7 @@ namespace data_export_tool
                                 }
                                 else
                                 {
-                                    sen_state_string += "补偿前浓度：" + (((double)(sen_state[i * offset + 9] * 256 + sen_state[i * offset + 10])) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
+                                    sen_state_string += "补偿前浓度：" + ((sen_state[i * offset + 9] * 256 + sen_state[i * offset + 10]) / dec[sen_state[i * offset + 4]]).ToString() + Environment.NewLine;
                                 }
                             }
 
@@ -1510,20 +1506,20 @@ namespace data_export_tool
                             }
                             else
                             {
-                                length = sen_state[i * offset + 11] * 256 + sen_state[i * offset + 12];
-                                if (length > 63535 && length < 65536)
+                                adc_val = sen_state[i * offset + 11] * 256 + sen_state[i * offset + 12];
+                                if (adc_val > 63535 && adc_val < 65536)
                                 {
-                                    length -= 65536;
+                                    adc_val -= 65536;
                                 }
-                                adc_raw[i] = length;
-                                sen_state_string += "采样值：" + length.ToString() + Environment.NewLine;
+                                adc_raw[i] = adc_val;
+                                sen_state_string += "采样值：" + adc_val.ToString() + Environment.NewLine;
                             }
                             sen_state_string += "掉线：" + ((sen_state[i * offset + offset - ((enable_50 == true) ? 1 : 0)] > 0) ? "是" : "否") + Environment.NewLine;
                             if (enable_50)
                             {
                                 byte point = sen_state[i * offset + offset];
-                                int offset1 = (int)point - 50;
-                                sen_state_string += "标定点温度：" + offset1 + " ℃" + Environment.NewLine;
+                                int point_temp = point - 50;
+                                sen_state_string += "标定点温度：" + point_temp + " ℃" + Environment.NewLine;
                             }
                         }
                     }
@@ -1658,7 +1654,7 @@ namespace data_export_tool
                     uint[] mem_raw = new uint[packet_len / 4];
                     for (int i = 0; i < mem_raw.Length; i++)
                     {
-                        mem_raw[i] = get_uint32_from_byte(n, i * 4);
+                        mem_raw[i] = get_uint32_from_byte(body, i * 4);
                     }
 
                     instance.mem_data = mem_raw;
@@ -1669,10 +1665,10 @@ namespace data_export_tool
                         break;
                     }
 
-                    byte[] raw = new byte[packet_len];
-                    Array.Copy(mess, 8, raw, 0, packet_len);
+                    byte[] sen_cfg = new byte[packet_len];
+                    Array.Copy(mess, 8, sen_cfg, 0, packet_len);
 
-                    instance.sen_cfg = raw;
+                    instance.sen_cfg = sen_cfg;
                     break;
                 case dev_cmd_type.SEN_CMD_GET_INTERFACE:
                     if (packet_len % 10 != 0)
@@ -1691,14 +1687,14 @@ namespace data_export_tool
                         break;
                     }
 
-                    uint[] instance_cnt = {
+                    uint[] his_cnt = {
                         (uint)(mess[8] * 256) + mess[9],
                         (uint)(mess[10] * 256) + mess[11],
                         (uint)(mess[12] * 256) + mess[13],
                         (uint)(mess[14] * 256) + mess[15],
                     };
 
-                    instance.his_cnt = instance_cnt;
+                    instance.his_cnt = his_cnt;
                     break;
                 case dev_cmd_type.HIS_CMD_GET_ITEM_DATA:
                 case dev_cmd_type.HIS_CMD_GET_ITEM_DATA_1:
@@ -1709,10 +1705,10 @@ namespace data_export_tool
                         break;
                     }
 
-                    byte[] instance_data = new byte[packet_len];
-                    Array.Copy(mess, 8, instance_data, 0, packet_len);
+                    byte[] his_item = new byte[packet_len];
+                    Array.Copy(mess, 8, his_item, 0, packet_len);
 
-                    instance.his_item = instance_data;
+                    instance.his_item = his_item;
                     break;
                 case dev_cmd_type.FIL_CMD_SET_FILE_DATA:
                     if (packet_len != 40)
