@@ -223,7 +223,7 @@ namespace data_export_tool
 
             // 创建字体，字体集文件名后面的",0"表示使用其中的第一个字体
             Font text_fnt = new Font(BaseFont.CreateFont("C:\\Windows\\Fonts\\simsun.ttc,0", BaseFont.IDENTITY_H, false, this.Font.Bold), 12);
-            Font text_fnt_bold = new Font(BaseFont.CreateFont("C:\\Windows\\Fonts\\simsun.ttc,0", BaseFont.IDENTITY_H, false, this.Font.Bold), 9);
+            Font data_fnt = new Font(BaseFont.CreateFont("C:\\Windows\\Fonts\\simsun.ttc,0", BaseFont.IDENTITY_H, false, this.Font.Bold), 9);
 
             // 创建表格，参数是表格的列数
             PdfPTable pdftable = new PdfPTable(Data.Columns.Count);
@@ -237,8 +237,8 @@ namespace data_export_tool
             // 单元格边框宽度，设置为0表示看不见单元格的边框
             pdftable.DefaultCell.BorderWidth = 1;
 
-            // 单元格内容，水平所占百分比，1居中，2靠右，不设置默认靠左
-            pdftable.DefaultCell.HorizontalAlignment = 1;
+            // 单元格内容水平居中
+            pdftable.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
 
             // 换页时重复第一行表头
             pdftable.HeaderRows = 1;
@@ -247,13 +247,13 @@ namespace data_export_tool
             foreach (DataColumn column in Data.Columns)
             {
                 // 将列标题写入表格，创建单元格，执行写入时的操作
-                var cell = new PdfPCell(new Phrase(column.ColumnName.ToString(), text_fnt));
+                var cell = new PdfPCell(new Phrase(column.ColumnName, text_fnt));
 
                 cell.MinimumHeight = 20;    // 最小行高       
                 cell.BackgroundColor = new BaseColor(176, 224, 230);       // 设置单元格背景颜色
 
-                cell.HorizontalAlignment = 1;  // 水平所占百分比，1居中，2靠右，不设置默认靠左 
-                cell.VerticalAlignment = 5;    // 竖直方向 5和6是居中
+                cell.HorizontalAlignment = Element.ALIGN_CENTER;  // 水平居中
+                cell.VerticalAlignment = Element.ALIGN_MIDDLE;    // 竖直居中
                 pdftable.AddCell(cell);
             }
 
@@ -262,11 +262,11 @@ namespace data_export_tool
             {
                 for (int j = 0; j < Data.Columns.Count; j++)
                 {
-                    var cell = new PdfPCell(new Phrase(Data.Rows[i][j].ToString(), text_fnt_bold));
+                    var cell = new PdfPCell(new Phrase(Data.Rows[i][j].ToString(), data_fnt));
 
                     cell.MinimumHeight = 14;    // 最小行高       
-                    cell.HorizontalAlignment = 1;  // 水平所占百分比，1居中，2靠右，不设置默认靠左      
-                    cell.VerticalAlignment = 5;    // 竖直方向 5和6是居中
+                    cell.HorizontalAlignment = Element.ALIGN_CENTER;  // 水平居中
+                    cell.VerticalAlignment = Element.ALIGN_MIDDLE;    // 竖直居中
 
                     pdftable.AddCell(cell);
                 }
@@ -345,8 +345,8 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
             int startRowNum = 0;
             int startColNum = 0;
 
-            int emmRows = myDGV.Columns.Count;
-            int dateRows = myDGV.Rows.Count;
+            int colCount = myDGV.Columns.Count;
+            int rowCount = myDGV.Rows.Count;
 
             Excel.Application excelApp = new Excel.Application();
 
@@ -360,18 +360,18 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
             {
                 Excel.Workbooks workbooks = excelApp.Workbooks;
 
-                Excel._Workbook workbooksbook = (Excel.Workbook)workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
+                Excel._Workbook workbook = workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
 
                 Excel.Sheets worksheets = excelApp.Worksheets;
 
                 Excel._Worksheet worksheet = (Excel._Worksheet)worksheets.get_Item(1);
 
-                Excel.Range range = (Excel.Range)worksheet.Range["A1"];
+                Excel.Range range = worksheet.Range["A1"];
 
                 // The array holds every value, header row included, so the sheet is written with
                 // one Value2 assignment below instead of one COM call per cell. Example: 50 rows
                 // and 10 columns give a 51 by 10 array.
-                object[,] data = new object[dateRows + 1, emmRows];
+                object[,] data = new object[rowCount + 1, colCount];
 
                 // 写列头
                 foreach (DataColumn dc in myDGV.Columns)
@@ -383,7 +383,7 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
                 // 逐行写入数据
                 foreach (DataRow row in myDGV.Rows)
                 {
-                    for (startColNum = 0; startColNum < emmRows; startColNum++)
+                    for (startColNum = 0; startColNum < colCount; startColNum++)
                     {
                         // excel把首字母是0的数字自动变成整数去掉了前面的0，字符串和日期字段按字符串写入
                         if (row[startColNum].GetType() == typeof(string) || row[startColNum].GetType() == typeof(DateTime))
@@ -402,7 +402,7 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
 
                 // Cells are 1-based, so the target range runs from (1,1) to (rows + 1, columns);
                 // the extra row is the header and must match the array size exactly.
-                range = (Excel.Range)worksheet.Range[worksheet.Cells[1, 1], worksheet.Cells[dateRows + 1, emmRows]];
+                range = worksheet.Range[worksheet.Cells[1, 1], worksheet.Cells[rowCount + 1, colCount]];
 
                 // The text format is applied before Value2 is set so the values are stored as text
                 // as they arrive; setting it afterwards would not restore leading zeros Excel has
@@ -414,8 +414,8 @@ public int ExportExcel(string name, DataTable myDGV, SaveFileDialog saveFileDial
 
                 // Marking the workbook as saved lets Quit in the finally block close Excel without
                 // a save prompt, while SaveCopyAs writes the chosen file.
-                workbooksbook.Saved = true;
-                workbooksbook.SaveCopyAs(saveFileDialog.FileName);
+                workbook.Saved = true;
+                workbook.SaveCopyAs(saveFileDialog.FileName);
                 ret = 0;
             }
             catch (Exception)

@@ -34,7 +34,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal List<Workbook> list = new List<Workbook>();
 
-        public object Add(object Template)
+        public Workbook Add(object Template)
         {
             Workbook book = new Workbook();
             list.Add(book);
